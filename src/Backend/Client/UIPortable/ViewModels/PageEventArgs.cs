@@ -1,0 +1,9 @@
+using System;
+
+namespace Client.UI.Portable.ViewModels
+{
+	public class PageEventArgs : EventArgs
+	{
+		public int PageNumber { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Client.UI.Portable.Exceptions
+{
+    public class MainViewModelNotLoadedException : Exception
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Client.UI.Portable.Enums
+{
+    public enum ObjectToShareType
+    {
+        None,
+        User,
+        Group
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.UI.Portable.Interfaces
+{
+    internal interface IAttachToTab
+    {
+        void Attach(ITab tab);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Client.UI.Portable.Interfaces
+{
+    using System;
+
+    public interface IContentViewTypeResolver
+    {
+        Type Resolve(string mimeType);
+    }
+}

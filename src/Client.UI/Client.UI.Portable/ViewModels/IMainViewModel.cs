@@ -1,0 +1,9 @@
+namespace Client.UI.Portable.ViewModels
+{
+    public interface IMainViewModel
+    {
+        NavigationViewModel Navigation { get; }
+
+        PageViewModel Page { get; set; }
+    }
+}
