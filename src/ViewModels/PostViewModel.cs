@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Client.Core.Portable.Extensions;
 using Client.Core.Portable.Helpers;
 using Client.Core.Portable.Models;
 using Client.DataProviders.Portable.Interfaces;

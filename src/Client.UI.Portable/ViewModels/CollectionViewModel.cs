@@ -14,7 +14,6 @@ namespace Client.UI.Portable.ViewModels
     using global::Portable.Localization;
     using BundleServices.Portable.Interfaces;
 
-    using Cirrious.CrossCore.Plugins;
 
     public class CollectionViewModel : PageViewModel
     {

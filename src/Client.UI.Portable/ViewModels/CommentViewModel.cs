@@ -1,6 +1,5 @@
 namespace Client.UI.Portable.ViewModels
 {
-  using Cirrious.CrossCore.Plugins;
   using Cirrious.MvvmCross.ViewModels;
   using Client.DataProviders.Portable.Interfaces;
   using System;

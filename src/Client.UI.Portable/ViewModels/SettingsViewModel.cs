@@ -1,4 +1,3 @@
-using Client.UI.Portable.Collections;
 
 namespace Client.UI.Portable.ViewModels
 {

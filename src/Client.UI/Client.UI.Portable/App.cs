@@ -10,6 +10,9 @@ namespace Client.UI.Portable
     using Client.DataProviders.Portable.Classes;
     using Client.DataProviders.Portable.Classes.RestApi;
     using Client.DataProviders.Portable.Interfaces;
+    using Client.Core.Portable.Interfaces.Cache;
+    using Client.Standalone.DataProviders.Portable.Classes;
+    using Client.Standalone.DataProviders.Portable.Interfaces;
     using Client.Security.Portable.Classes;
     using Client.Security.Portable.Interfaces;
     using Client.UI.Portable.AppStart;
@@ -56,11 +59,13 @@ namespace Client.UI.Portable
             Mvx.LazyConstructAndRegisterSingleton<ICommentConverter, CommentConverter>();
             Mvx.LazyConstructAndRegisterSingleton<IPdfBindingConverter, PdfBindingConverter>();
             Mvx.LazyConstructAndRegisterSingleton<IObjectToShareConverter, ObjectToShareConverter>();
+            Mvx.LazyConstructAndRegisterSingleton<ICollectionGroupFromCacheConverter, CollectionGroupFromCacheConverter>();
         }
 
         protected virtual void RegisterAppEnvironment()
         {
             Mvx.LazyConstructAndRegisterSingleton<IAppEnvironment, AppEnvironment>();
+            Mvx.RegisterSingleton<IStandaloneAppEnvironment>((IStandaloneAppEnvironment)Mvx.Resolve<IAppEnvironment>());
         }
 
         protected virtual void RegisterAppServices()
@@ -74,6 +79,9 @@ namespace Client.UI.Portable
             Mvx.RegisterSingleton<IAppState>(appState);
 
             Mvx.LazyConstructAndRegisterSingleton<IAppProcess, AppProcess>();
+            Mvx.LazyConstructAndRegisterSingleton<ICacheContextFactory, CacheContextFactory>();
+            Mvx.LazyConstructAndRegisterSingleton<IImageFileCache, ImageFileCache>();
+            Mvx.LazyConstructAndRegisterSingleton<IUserCredentialsManager, UserCredentialsManager>();
         }
 
         protected virtual void PrepareEnvironment(IAppEnvironment appEnvironment)
@@ -91,6 +99,7 @@ namespace Client.UI.Portable
             Mvx.LazyConstructAndRegisterSingleton<IHttpStatusCodeValidator, HttpStatusCodeValidator>();
             Mvx.LazyConstructAndRegisterSingleton<ITorrentParser, TorrentParser>();
             Mvx.LazyConstructAndRegisterSingleton<ICollection, Collection>();
+            Mvx.LazyConstructAndRegisterSingleton<IFileManager, FileManager>();
         }
 
         protected virtual void RegisterSecurityServices()
@@ -105,6 +114,8 @@ namespace Client.UI.Portable
             Mvx.LazyConstructAndRegisterSingleton<IBundleRequestConverter, BundleRequestConverter>();
             Mvx.LazyConstructAndRegisterSingleton<IBundleRequestHandler, DefaultBundleRequestHandler>();
             Mvx.LazyConstructAndRegisterSingleton<IAttributeSerializerFactory, AttributeSerializerFactory>();
+            Mvx.LazyConstructAndRegisterSingleton<IStandaloneBundleManager, StandaloneBundleManager>();
+            Mvx.RegisterSingleton<IBundleManager>(Mvx.Resolve<IStandaloneBundleManager>());
         }
 
         protected virtual void RegisterViewServices()
@@ -143,6 +154,9 @@ namespace Client.UI.Portable
         protected virtual void RegisterDataProviders()
         {
             Mvx.LazyConstructAndRegisterSingleton<IRestApi, RestApi>();
+            Mvx.RegisterSingleton<IV10RestApi>((IV10RestApi)Mvx.Resolve<IRestApi>());
+            Mvx.LazyConstructAndRegisterSingleton<IV10RestApiSoftwareKeyProvider, V10RestApiSoftwareKeyProvider>();
+            Mvx.LazyConstructAndRegisterSingleton<ISocialProvider, RestApiSocialProvider>();
             Mvx.LazyConstructAndRegisterSingleton<IAuthorizationProvider, RestApiAuthProvider>();
             Mvx.LazyConstructAndRegisterSingleton<ISubscriptionProvider, RestApiSubscriptionProvider>();
             Mvx.LazyConstructAndRegisterSingleton<ILeaseProvider, RestApiLeaseProvider>();
@@ -150,8 +164,8 @@ namespace Client.UI.Portable
             Mvx.LazyConstructAndRegisterSingleton<IContentItemProvider, RestApiContentItemProvider>();
             Mvx.LazyConstructAndRegisterSingleton<IBundleProvider, RestApiBundleProvider>();
             Mvx.LazyConstructAndRegisterSingleton<IBundleFileProvider, RestApiBundleFileProvider>();
-            Mvx.LazyConstructAndRegisterSingleton<ICollectionProvider, CollectionProvider>();
-            Mvx.LazyConstructAndRegisterSingleton<ILoginService, LoginService>();
+            Mvx.LazyConstructAndRegisterSingleton<ICollectionProvider, StandaloneCollectionProvider>();
+            Mvx.LazyConstructAndRegisterSingleton<ILoginService, StandaloneLoginService>();
             Mvx.LazyConstructAndRegisterSingleton<ISiteAuthorizationProvider, SiteAuthorizationProvider>();
         }
     }

@@ -13,7 +13,7 @@ namespace Client.UI.Portable.ViewModels
     /// <summary>
     /// Page is a part of tab's history. 
     /// </summary>
-    public class PageViewModel : BaseViewModel, IPageViewModel
+    public class PageViewModel : BaseViewModel, IPageViewModel, IAttachToHistory, IAttachToTab
     {
         #region Services
 

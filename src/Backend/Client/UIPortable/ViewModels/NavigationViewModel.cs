@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Input;
 using Cirrious.MvvmCross.ViewModels;
@@ -40,6 +41,10 @@ namespace Client.UI.Portable.ViewModels
 
         public void CloseOtherTabs()
         {
+            foreach (var tab in Tabs.Where(t => t != SelectedTab).ToList())
+            {
+                tab.Close();
+            }
         }
 
 		bool _isVisible;

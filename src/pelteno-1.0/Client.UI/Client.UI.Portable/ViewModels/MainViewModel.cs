@@ -1,5 +1,4 @@
 using Cirrious.CrossCore;
-using Portable.Core.Interfaces;
 using Portable.Core.Models;
 
 namespace Client.UI.Portable.ViewModels

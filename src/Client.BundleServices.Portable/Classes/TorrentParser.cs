@@ -1,0 +1,8 @@
+using Client.BundleServices.Portable.Interfaces;
+
+namespace Client.BundleServices.Portable.Classes
+{
+    public class TorrentParser : ITorrentParser
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Client.Core.Portable.Interfaces;
+
+namespace Client.Core.Portable.Classes
+{
+    public class FileMimeTypeProvider : IFileMimeTypeProvider
+    {
+    }
+}

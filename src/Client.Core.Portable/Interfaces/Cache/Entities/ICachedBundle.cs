@@ -1,0 +1,9 @@
+namespace Client.Core.Portable.Interfaces.Cache.Entities
+{
+    public interface ICachedBundle
+    {
+        string DeviceSn { get; set; }
+
+        string LocalPath { get; set; }
+    }
+}

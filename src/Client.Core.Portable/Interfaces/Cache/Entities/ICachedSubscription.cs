@@ -1,0 +1,9 @@
+namespace Client.Core.Portable.Interfaces.Cache.Entities
+{
+    public interface ICachedSubscription
+    {
+        string Id { get; }
+
+        string Name { get; }
+    }
+}

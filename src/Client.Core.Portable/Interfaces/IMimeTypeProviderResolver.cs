@@ -1,0 +1,7 @@
+namespace Client.Core.Portable.Interfaces
+{
+    public interface IMimeTypeProviderResolver
+    {
+        IMimeTypeProvider Resolve(string uri);
+    }
+}

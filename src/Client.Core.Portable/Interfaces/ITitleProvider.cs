@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Client.Core.Portable.Interfaces
+{
+    public interface ITitleProvider
+    {
+        Task<string> GetTitle(string uri);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Client.Core.Portable.Interfaces
+{
+    public interface IUriChecker
+    {
+        bool CanAnonymousAccess(string uri);
+    }
+}

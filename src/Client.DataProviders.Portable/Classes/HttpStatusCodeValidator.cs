@@ -1,0 +1,8 @@
+using Client.DataProviders.Portable.Interfaces;
+
+namespace Client.DataProviders.Portable.Classes
+{
+    public class HttpStatusCodeValidator : IHttpStatusCodeValidator
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Client.Core.Portable.Interfaces;
+
+namespace Client.DataProviders.Portable.Classes
+{
+    public interface IHttpContentReader : IContentReader
+    {
+    }
+}

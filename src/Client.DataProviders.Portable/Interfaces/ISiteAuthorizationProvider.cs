@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace Client.DataProviders.Portable.Interfaces
+{
+    public interface ISiteAuthorizationProvider
+    {
+        bool IsAuthorizedOnSite { get; }
+
+        Task AuthorizeOnSite();
+    }
+}

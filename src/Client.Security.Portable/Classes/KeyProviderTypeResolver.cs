@@ -1,0 +1,8 @@
+using Client.Security.Portable.Interfaces;
+
+namespace Client.Security.Portable.Classes
+{
+    public class KeyProviderTypeResolver : IKeyProviderTypeResolver
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Client.DataProviders.Portable.Interfaces;
+
+namespace Client.Standalone.DataProviders.Portable.Interfaces
+{
+    public interface IV10RestApi : IRestApi
+    {
+    }
+}

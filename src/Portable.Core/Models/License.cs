@@ -1,0 +1,7 @@
+namespace Portable.Core.Models
+{
+    public class License
+    {
+        public string Data { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Portable.Core.Models.Social
+{
+    public class User
+    {
+        public string Id { get; set; }
+
+        public string FirstName { get; set; }
+
+        public string LastName { get; set; }
+    }
+}
