@@ -18,7 +18,7 @@ namespace Client.Core.Portable.Classes
             : base(fileManager)
         {
             _fileManager = fileManager;
-            _dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Client.UI.Portable");
+            _dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Client.UI.Portable");
         }
 
         public string FileCacheDirectoryPath
