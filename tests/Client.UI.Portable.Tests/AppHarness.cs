@@ -80,12 +80,16 @@ namespace Client.UI.Portable.Tests
             Mvx.Resolve<IMvxAppStart>().Start();
         }
 
+        /// <summary>
+        /// Waits for the page shown to be a loaded T; an HTML page is loaded by its view, once it has its Url.
+        /// </summary>
         public T WaitPage<T>(Func<T, bool> condition = null) where T : PageViewModel
         {
             return Wait(() =>
             {
                 var page = Main.Page as T;
-                return page != null && page.IsLoaded && (condition == null || condition(page)) ? page : null;
+                var loaded = page != null && (page.IsLoaded || page is HtmlViewModel);
+                return loaded && (condition == null || condition(page)) ? page : null;
             });
         }
 

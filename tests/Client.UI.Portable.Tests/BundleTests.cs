@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Cirrious.CrossCore;
+using Client.Core.Portable.Interfaces;
+using Client.DataProviders.Portable.Interfaces;
+using Client.UI.Portable.ViewModels;
+using Portable.Localization;
+using Xunit;
+
+namespace Client.UI.Portable.Tests
+{
+    public class BundleTests
+    {
+        static byte[] ServerFile(string name)
+        {
+            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
+            return Encoding.UTF8.GetBytes((string)data["Files"][name]);
+        }
+
+        static CollectionItemViewModel Download(AppHarness h, string title)
+        {
+            var item = h.Item(title);
+            item.DownloadCommand.Execute();
+            AppHarness.Wait(() => item.IsDownloaded && !item.IsDownloadProcess);
+            return item;
+        }
+
+        [Fact]
+        public void BindAndUnbindOnServer()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                h.Login();
+                var item = h.Item("Руководство");
+
+                item.BindCommand.Execute();
+                AppHarness.Wait(() => item.IsBound && !item.IsBindProcess);
+                Assert.Equal(h.State.DeviceSerialNumber, item.DeviceSn);
+                Assert.Equal(h.State.DeviceSerialNumber, Mvx.Resolve<ILeaseProvider>().Get("s1").Result.Single(l => l.Id == "l1").DeviceSerialNumber);
+
+                item.UnbindCommand.Execute();
+                AppHarness.Wait(() => !item.IsBound && !item.IsUnbindProcess);
+                Assert.Null(Mvx.Resolve<ILeaseProvider>().Get("s1").Result.Single(l => l.Id == "l1").DeviceSerialNumber);
+            }
+        }
+
+        [Fact]
+        public void DownloadBindsAndSavesBundle()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                h.Login();
+
+                var item = Download(h, "Руководство");
+
+                Assert.True(item.IsBound);
+                Assert.Equal(100, item.DownloadProgressPercent);
+                Assert.True(File.Exists(Path.Combine(h.DataFolder, "Client.UI.Portable", "Cache", "Bundles", "c1.zip")));
+                Assert.False(h.Item("Закрытая книга").DownloadCommand.CanExecute());
+            }
+        }
+
+        [Fact]
+        public void CancelDuringDownloadLeavesItemNotDownloaded()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                h.Login();
+                var item = h.Item("Путеводитель");
+                item.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == "IsDownloadProcess" && item.IsDownloadProcess)
+                    {
+                        item.CancelDownloadCommand.Execute();
+                    }
+                };
+
+                item.DownloadCommand.Execute();
+
+                AppHarness.Wait(() => item.IsBound && !item.IsDownloadProcess && !item.IsPreparingDownloadProcess);
+                Assert.False(item.IsDownloaded);
+                Assert.False(File.Exists(Path.Combine(h.DataFolder, "Client.UI.Portable", "Cache", "Bundles", "c2.zip")));
+                Assert.Empty(h.Errors);
+            }
+        }
+
+        [Fact]
+        public void DownloadRefusedByServerShowsError()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                h.Login();
+                var item = h.Item("Руководство");
+                item.BindCommand.Execute();
+                AppHarness.Wait(() => item.IsBound && !item.IsBindProcess);
+                Mvx.Resolve<IBundleProvider>().Bind("s1", "l1", "another-device").Wait();
+
+                item.DownloadCommand.Execute();
+
+                Assert.Contains("Лицензия не привязана к этому устройству", h.WaitError(ErrorMessages.AtBundleDownloading));
+                Assert.False(item.IsDownloaded);
+            }
+        }
+
+        [Fact]
+        public void DeleteUnbindsAndRemovesFile()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                h.Login();
+                var item = Download(h, "Руководство");
+
+                item.DeleteCommand.Execute();
+
+                AppHarness.Wait(() => !item.IsDownloaded && !item.IsDeleteProcess);
+                Assert.False(item.IsBound);
+                Assert.False(File.Exists(Path.Combine(h.DataFolder, "Client.UI.Portable", "Cache", "Bundles", "c1.zip")));
+            }
+        }
+
+        [Fact]
+        public void OpenShowsPdfAndHtmlBundlePages()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                h.Login();
+
+                Download(h, "Руководство").OpenCommand.Execute();
+                var pdf = h.WaitPage<PdfViewModel>();
+                Assert.Equal(2, h.Main.Navigation.Tabs.Count);
+                Assert.Equal("Руководство", pdf.Title);
+                Assert.Equal(ServerFile("book.pdf"), pdf.Data);
+
+                h.Main.Navigation.OpenTabCommand.Execute(h.Main.Navigation.Tabs[0]);
+                Download(h, "Путеводитель").OpenCommand.Execute();
+                var html = h.WaitPage<HtmlViewModel>(p => p.Url != null);
+                Assert.Equal("bundle://c2/index.html", html.Url);
+
+                html.Navigate("page2.html");
+                h.WaitPage<HtmlViewModel>(p => p.Url == "bundle://c2/page2.html");
+            }
+        }
+
+        [Fact]
+        public void OtherContentByHttpAndFileAndUnknownType()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                h.Login();
+                var navigation = h.Main.Navigation;
+                var site = Mvx.Resolve<IAppSettings>().SiteUrl;
+
+                navigation.NewTabCommand.Execute(site + "files/book.pdf");
+                Assert.Equal(ServerFile("book.pdf"), h.WaitPage<PdfViewModel>().Data);
+
+                var file = Path.Combine(h.DataFolder, "local.pdf");
+                File.WriteAllBytes(file, ServerFile("book.pdf"));
+                navigation.NewTabCommand.Execute(new Uri(file).AbsoluteUri);
+                var local = h.WaitPage<PdfViewModel>(p => p.Title == "local.pdf");
+                Assert.Equal(ServerFile("book.pdf"), local.Data);
+
+                navigation.NewTabCommand.Execute(site + "files/notes.txt");
+                h.WaitError(ErrorMessages.AtContentOpening);
+                AppHarness.Wait(() => navigation.Tabs.Count == 3);
+                Assert.Same(local, h.Main.Page);
+            }
+        }
+
+        [Fact]
+        public void MarketSignsInToSiteOnce()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                var collection = h.Login();
+
+                collection.NavigateToMarketCommand.Execute();
+
+                var market = h.WaitPage<HtmlViewModel>(p => p.Url != null);
+                Assert.Equal(Mvx.Resolve<IAppSettings>().SiteUrl + "market", market.Url);
+                Assert.True(Mvx.Resolve<ISiteAuthorizationProvider>().IsAuthorizedOnSite);
+            }
+        }
+    }
+}
