@@ -34,13 +34,13 @@ namespace Client.Core.Portable.Classes
 
         public IAppState GetState()
         {
-            var state = GetObject<AppState>(MapPath("state.json"));
-            if (state == null)
+            if (_fileManager.Exists(MapPath("state.json")))
             {
-                state = new AppState { DeviceSerialNumber = Guid.NewGuid().ToString("N") };
-                SaveState(state);
+                return GetObject<AppState>(MapPath("state.json"));
             }
 
+            var state = new AppState { DeviceSerialNumber = Guid.NewGuid().ToString("N") };
+            SaveState(state);
             return state;
         }
 

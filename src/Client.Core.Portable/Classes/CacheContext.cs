@@ -27,7 +27,7 @@ namespace Client.Core.Portable.Classes
             _fileManager = fileManager;
             _appState = appState;
             _path = appEnvironment.MapPath(Path.Combine(appEnvironment.FileCacheDirectoryPath, "cache.json"));
-            _data = GetObject<CacheData>(_path) ?? new CacheData();
+            _data = fileManager.Exists(_path) ? GetObject<CacheData>(_path) : new CacheData();
         }
 
         public IEnumerable<ICachedSubscription> GetSubscriptions()

@@ -21,7 +21,7 @@ namespace Client.Core.Portable.Classes
         {
             lock (Locker)
             {
-                return _fileManager.Exists(path) ? JsonConvert.DeserializeObject<T>(_fileManager.ReadAllText(path)) : default(T);
+                return JsonConvert.DeserializeObject<T>(_fileManager.ReadAllText(path));
             }
         }
 
