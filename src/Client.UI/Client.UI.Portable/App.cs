@@ -7,14 +7,14 @@ namespace Client.UI.Portable
     using Client.BundleServices.Portable.Interfaces;
     using Client.Core.Portable.Classes;
     using Client.Core.Portable.Interfaces;
+    using Client.Core.Portable.Interfaces.Cache;
     using Client.DataProviders.Portable.Classes;
     using Client.DataProviders.Portable.Classes.RestApi;
     using Client.DataProviders.Portable.Interfaces;
-    using Client.Core.Portable.Interfaces.Cache;
-    using Client.Standalone.DataProviders.Portable.Classes;
-    using Client.Standalone.DataProviders.Portable.Interfaces;
     using Client.Security.Portable.Classes;
     using Client.Security.Portable.Interfaces;
+    using Client.Standalone.DataProviders.Portable.Classes;
+    using Client.Standalone.DataProviders.Portable.Interfaces;
     using Client.UI.Portable.AppStart;
     using Client.UI.Portable.Classes;
     using Client.UI.Portable.Classes.Converters;
