@@ -108,6 +108,14 @@ namespace Client.UI.Portable.Tests
             return ((CollectionViewModel)Main.Page).SourceCollectionGroups.SelectMany(g => g.ContentItems).Single(i => i.Title == title);
         }
 
+        public CollectionItemViewModel Download(string title)
+        {
+            var item = Item(title);
+            item.DownloadCommand.Execute();
+            Wait(() => item.IsDownloaded && !item.IsDownloadProcess);
+            return item;
+        }
+
         public string WaitError(string action)
         {
             return Wait(() => Errors.ToList().FirstOrDefault(e => e.Contains(action)));

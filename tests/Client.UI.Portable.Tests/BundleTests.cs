@@ -19,14 +19,6 @@ namespace Client.UI.Portable.Tests
             return Encoding.UTF8.GetBytes((string)data["Files"][name]);
         }
 
-        static CollectionItemViewModel Download(AppHarness h, string title)
-        {
-            var item = h.Item(title);
-            item.DownloadCommand.Execute();
-            AppHarness.Wait(() => item.IsDownloaded && !item.IsDownloadProcess);
-            return item;
-        }
-
         [Fact]
         public void BindAndUnbindOnServer()
         {
@@ -55,7 +47,7 @@ namespace Client.UI.Portable.Tests
                 h.StartApp();
                 h.Login();
 
-                var item = Download(h, "Руководство");
+                var item = h.Download("Руководство");
 
                 Assert.True(item.IsBound);
                 Assert.Equal(100, item.DownloadProgressPercent);
@@ -115,7 +107,7 @@ namespace Client.UI.Portable.Tests
             {
                 h.StartApp();
                 h.Login();
-                var item = Download(h, "Руководство");
+                var item = h.Download("Руководство");
 
                 item.DeleteCommand.Execute();
 
@@ -133,14 +125,14 @@ namespace Client.UI.Portable.Tests
                 h.StartApp();
                 h.Login();
 
-                Download(h, "Руководство").OpenCommand.Execute();
+                h.Download("Руководство").OpenCommand.Execute();
                 var pdf = h.WaitPage<PdfViewModel>();
                 Assert.Equal(2, h.Main.Navigation.Tabs.Count);
                 Assert.Equal("Руководство", pdf.Title);
                 Assert.Equal(ServerFile("book.pdf"), pdf.Data);
 
                 h.Main.Navigation.OpenTabCommand.Execute(h.Main.Navigation.Tabs[0]);
-                Download(h, "Путеводитель").OpenCommand.Execute();
+                h.Download("Путеводитель").OpenCommand.Execute();
                 var html = h.WaitPage<HtmlViewModel>(p => p.Url != null);
                 Assert.Equal("bundle://c2/index.html", html.Url);
 

@@ -182,10 +182,7 @@ namespace Client.UI.Portable.Tests
             {
                 h.StartApp();
                 h.Login();
-                var item = h.Item("Руководство");
-                item.DownloadCommand.Execute();
-                AppHarness.Wait(() => item.IsDownloaded);
-                item.OpenCommand.Execute();
+                h.Download("Руководство").OpenCommand.Execute();
                 var pdf = h.WaitPage<PdfViewModel>(p => p.Feed.IsLoaded && !p.Feed.IsLoading);
                 var rect = new RectF { X = 1.5f, Y = 2, Width = 30.25f, Height = 40 };
 
@@ -217,9 +214,7 @@ namespace Client.UI.Portable.Tests
             {
                 h.StartApp();
                 var collection = h.Login();
-                var item = h.Item("Руководство");
-                item.DownloadCommand.Execute();
-                AppHarness.Wait(() => item.IsDownloaded);
+                h.Download("Руководство");
                 var social = Mvx.Resolve<ISocialProvider>();
                 var binding = new PdfPostBinding { PageNumber = "2", Type = "pdf:rect", PdfSelection = new PdfSelection { RectAsString = "1;2;3;4" } };
                 var bindingId = social.CreateContentBinding("bundle://c1/book.pdf", "pdf:rect", PostBinding.ToBase64(binding)).Result.Id;

@@ -110,9 +110,10 @@ namespace Client.BundleServices.Portable.Classes
         {
             Close(contentItemId);
             var bundle = cacheContext.GetBundle(subscriptionId, leaseId, contentItemId);
-            if (bundle.LocalPath != null && _fileManager.Exists(_appEnvironment.MapPath(bundle.LocalPath)))
+            var fullPath = bundle.LocalPath != null ? _appEnvironment.MapPath(bundle.LocalPath) : null;
+            if (fullPath != null && _fileManager.Exists(fullPath))
             {
-                _fileManager.Delete(_appEnvironment.MapPath(bundle.LocalPath));
+                _fileManager.Delete(fullPath);
             }
 
             bundle.LocalPath = null;

@@ -29,8 +29,9 @@ namespace Client.Core.Portable.Classes
 
             var data = await _restApi.GetBytes(url);
             var path = Path.Combine(_appEnvironment.FileCacheDirectoryPath, "Covers", Uri.EscapeDataString(url));
-            _fileManager.CreateDirectoryIfNotExists(Path.GetDirectoryName(_appEnvironment.MapPath(path)));
-            _fileManager.WriteAllBytes(_appEnvironment.MapPath(path), data);
+            var fullPath = _appEnvironment.MapPath(path);
+            _fileManager.CreateDirectoryIfNotExists(Path.GetDirectoryName(fullPath));
+            _fileManager.WriteAllBytes(fullPath, data);
             return path;
         }
     }

@@ -24,9 +24,15 @@ namespace Client.Core.Portable.Classes
 
         public void RemoveCredentials(string userName)
         {
-            if (userName != null && _fileManager.Exists(GetPath(userName)))
+            if (userName == null)
             {
-                _fileManager.Delete(GetPath(userName));
+                return;
+            }
+
+            var path = GetPath(userName);
+            if (_fileManager.Exists(path))
+            {
+                _fileManager.Delete(path);
             }
         }
 
