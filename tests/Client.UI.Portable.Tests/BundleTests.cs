@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Cirrious.CrossCore;
+using Client.BundleServices.Portable.Interfaces;
 using Client.Core.Portable.Interfaces;
+using Client.Core.Portable.Interfaces.Cache;
 using Client.DataProviders.Portable.Interfaces;
 using Client.UI.Portable.ViewModels;
 using Portable.Localization;
@@ -46,9 +48,12 @@ namespace Client.UI.Portable.Tests
             {
                 h.StartApp();
                 h.Login();
+                var canDelete = false;
+                h.Item("Руководство").DeleteCommand.CanExecuteChanged += (sender, e) => canDelete = ((Cirrious.MvvmCross.ViewModels.MvxCommand)sender).CanExecute();
 
                 var item = h.Download("Руководство");
 
+                Assert.True(canDelete);
                 Assert.True(item.IsBound);
                 Assert.Equal(100, item.DownloadProgressPercent);
                 Assert.True(File.Exists(Path.Combine(h.DataFolder, "Client.UI.Portable", "Cache", "Bundles", "c1.zip")));
@@ -78,6 +83,14 @@ namespace Client.UI.Portable.Tests
                 Assert.False(item.IsDownloaded);
                 Assert.False(File.Exists(Path.Combine(h.DataFolder, "Client.UI.Portable", "Cache", "Bundles", "c2.zip")));
                 Assert.Empty(h.Errors);
+
+                var book = h.Download("Руководство");
+                Mvx.Resolve<IStandaloneBundleManager>().Download(book, "s1", "l1", "c1", null,
+                    (sender, e) => book.CancelDownload(), (sender, e) => { }, (sender, e) => { }, (sender, e) => { }).Wait();
+                using (var cacheContext = Mvx.Resolve<ICacheContextFactory>().Create())
+                {
+                    Assert.Null(cacheContext.GetBundle("s1", "l1", "c1").LocalPath);
+                }
             }
         }
 
@@ -137,7 +150,13 @@ namespace Client.UI.Portable.Tests
                 Assert.Equal("bundle://c2/index.html", html.Url);
 
                 html.Navigate("page2.html");
-                h.WaitPage<HtmlViewModel>(p => p.Url == "bundle://c2/page2.html");
+                html = h.WaitPage<HtmlViewModel>(p => p.Url == "bundle://c2/page2.html");
+                html.Navigate("bundle://c2/sub/a.html");
+                html = h.WaitPage<HtmlViewModel>(p => p.Url == "bundle://c2/sub/a.html");
+                html.Navigate("b.html");
+                html = h.WaitPage<HtmlViewModel>(p => p.Url == "bundle://c2/sub/b.html");
+                html.Navigate("/index.html");
+                h.WaitPage<HtmlViewModel>(p => p.Url == "bundle://c2/index.html");
             }
         }
 
@@ -164,6 +183,10 @@ namespace Client.UI.Portable.Tests
                 h.WaitError(ErrorMessages.AtContentOpening);
                 AppHarness.Wait(() => navigation.Tabs.Count == 3);
                 Assert.Same(local, h.Main.Page);
+
+                h.Errors.Clear();
+                navigation.NewTabCommand.Execute(site + "files/notes.zip");
+                Assert.Contains(ErrorMessages.CouldNotResolve, h.WaitError(ErrorMessages.AtContentOpening));
             }
         }
 

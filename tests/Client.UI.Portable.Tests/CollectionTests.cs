@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Cirrious.CrossCore;
@@ -93,11 +94,14 @@ namespace Client.UI.Portable.Tests
                 var collection = h.Login();
                 Assert.False(h.Item("Руководство").IsBound);
                 Mvx.Resolve<IBundleProvider>().Bind("s1", "l1", h.State.DeviceSerialNumber).Wait();
+                var canRefresh = new List<bool>();
+                collection.RefreshCommand.CanExecuteChanged += (sender, e) => canRefresh.Add(collection.RefreshCommand.CanExecute());
 
                 collection.RefreshCommand.Execute();
 
                 AppHarness.Wait(() => !collection.IsLoading && h.Item("Руководство").IsBound);
                 Assert.True(h.State.IsCollectionCached);
+                Assert.Equal(new[] { false, true }, canRefresh);
             }
         }
 

@@ -78,6 +78,9 @@ namespace Client.UI.Portable.Tests
                 Assert.False(feed.AddPostCommand.CanExecute());
 
                 feed.NewPostData = "новое";
+                sharing.SelectItemCommand.Execute(user);
+                sharing.SelectedItems.Clear();
+                Assert.Contains(user, sharing.AvailableItems);
                 sharing.SelectItemCommand.Execute(group);
                 sharing.SelectItemCommand.Execute(user);
                 sharing.RemoveItemCommand.Execute(user);

@@ -66,6 +66,24 @@ namespace Client.UI.Portable.Tests
         }
 
         [Fact]
+        public void LogoutThatFailsShowsErrorAndStopsLoading()
+        {
+            using (var h = new AppHarness())
+            {
+                h.StartApp();
+                var collection = h.Login();
+                var state = Path.Combine(h.DataFolder, "Client.UI.Portable", "state.json");
+                File.Delete(state);
+                Directory.CreateDirectory(state);
+
+                collection.LogoutRequestCommand.Execute();
+
+                h.WaitError(ErrorMessages.AtLoggingOut);
+                Assert.False(collection.IsLoading);
+            }
+        }
+
+        [Fact]
         public void RestartKeepsUserLoggedInWithSavedToken()
         {
             using (var h = new AppHarness())

@@ -1,6 +1,7 @@
 using System;
 using Cirrious.CrossCore;
 using Client.Core.Portable.Helpers;
+using Client.UI.Portable.Classes;
 using Client.UI.Portable.Interfaces;
 using Client.UI.Portable.ViewModels;
 using Portable.Localization;
@@ -82,6 +83,12 @@ namespace Client.UI.Portable.Tests
                 blank.Back();
                 Assert.Single(navigation.Tabs);
                 Assert.Same(login, h.Main.Page);
+
+                var history = new History(navigation.SelectedTab);
+                history.Push(UriHelper.SettingsUri);
+                history.Clear().Wait();
+                history.Push(UriHelper.SettingsUri);
+                Assert.IsType<SettingsViewModel>(history.CurrentPage.ViewModel);
             }
         }
 

@@ -98,6 +98,11 @@ namespace Client.BundleServices.Portable.Classes
                     _fileManager.Delete(fullPath);
                 }
 
+                using (var cacheContext = _cacheContextFactory.Create())
+                {
+                    cacheContext.GetBundle(subscriptionId, leaseId, contentItemId).LocalPath = null;
+                }
+
                 canceled(this, EventArgs.Empty);
             }
             finally
@@ -137,7 +142,16 @@ namespace Client.BundleServices.Portable.Classes
                             throw new FileNotFoundException(contentItemId);
                         }
 
-                        archive = new ZipArchive(_fileManager.OpenRead(_appEnvironment.MapPath(localPath)));
+                        var stream = _fileManager.OpenRead(_appEnvironment.MapPath(localPath));
+                        try
+                        {
+                            archive = new ZipArchive(stream);
+                        }
+                        catch
+                        {
+                            stream.Dispose();
+                            throw;
+                        }
                     }
 
                     _bundles[contentItemId] = archive;
@@ -153,7 +167,10 @@ namespace Client.BundleServices.Portable.Classes
             {
                 foreach (var archive in _bundles.Values)
                 {
-                    archive.Dispose();
+                    lock (archive)
+                    {
+                        archive.Dispose();
+                    }
                 }
 
                 _bundles.Clear();
@@ -167,7 +184,11 @@ namespace Client.BundleServices.Portable.Classes
                 ZipArchive archive;
                 if (_bundles.TryGetValue(contentItemId, out archive))
                 {
-                    archive.Dispose();
+                    lock (archive)
+                    {
+                        archive.Dispose();
+                    }
+
                     _bundles.Remove(contentItemId);
                 }
             }

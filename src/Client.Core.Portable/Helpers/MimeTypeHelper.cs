@@ -9,7 +9,7 @@ namespace Client.Core.Portable.Helpers
         static readonly IDictionary<string, string> MimeTypes = new Dictionary<string, string>
         {
             { ".html", "text/html" },
-            { ".htm", "text/htm" },
+            { ".htm", "text/html" },
             { ".xhtml", "application/xhtml+xml" },
             { ".swf", "application/x-shockwave-flash" },
             { ".pdf", "application/pdf" },

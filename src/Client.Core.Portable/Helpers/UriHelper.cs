@@ -25,12 +25,13 @@ namespace Client.Core.Portable.Helpers
         }
 
         /// <summary>
-        /// A URI without a scheme is relative: it names a file beside the current page.
+        /// A URI without a scheme is relative: it names a file beside the current page, or, rooted
+        /// with a leading slash, a file from the top of the current bundle.
         /// </summary>
         public static bool IsRelativeUri(string uri, out bool isRooted, out string filename)
         {
             var isRelative = !Uri.IsWellFormedUriString(uri, UriKind.Absolute);
-            isRooted = isRelative;
+            isRooted = isRelative && uri.StartsWith("/");
             filename = isRelative ? uri.TrimStart('/') : null;
             return isRelative;
         }

@@ -93,6 +93,11 @@ namespace Client.UI.Portable.Classes
                         return Path.Combine(request.BaseUri, filename);
                     }
                 }
+                else if (BundleUriHelper.IsBundleUri(CurrentPage.Uri))
+                {
+                    var request = BundleUriHelper.ToBundleRequest(CurrentPage.Uri);
+                    return Path.Combine(request.BaseUri, Path.GetDirectoryName(request.Path), filename);
+                }
 
                 return Path.Combine(uri, filename);
             }
@@ -179,6 +184,7 @@ namespace Client.UI.Portable.Classes
                 page.Dispose();
             }
             _pages.Clear();
+            CurrentIndex = -1;
         }
     }
 }

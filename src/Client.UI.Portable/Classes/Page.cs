@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Cirrious.CrossCore;
+using Client.Core.Portable.Exceptions.CouldNotResolve;
 using Client.Core.Portable.Helpers;
 using Client.UI.Portable.Interfaces;
 
@@ -41,6 +42,10 @@ namespace Client.UI.Portable.Classes
             {
                 MimeType = mimeType;
                 ViewModelType = _contentViewModelTypeResolver.Resolve(mimeType);
+            }
+            else
+            {
+                throw new CouldNotResolveContentViewModelException();
             }
 
             DefineFromViewModelType(ViewModelType);

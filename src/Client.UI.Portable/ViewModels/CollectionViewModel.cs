@@ -85,6 +85,7 @@ namespace Client.UI.Portable.ViewModels
             {
                 base.IsLoading = value;
                 RaisePropertyChanged(() => IsCanRefresh);
+                RefreshCommand.RaiseCanExecuteChanged();
                 SearchCommand.RaiseCanExecuteChanged();
             }
         }

@@ -406,6 +406,7 @@ namespace Client.UI.Portable.ViewModels
             UnbindCommand.RaiseCanExecuteChanged();
             CancelDownloadCommand.RaiseCanExecuteChanged();
             DownloadCommand.RaiseCanExecuteChanged();
+            DeleteCommand.RaiseCanExecuteChanged();
         }
 
         public bool IsBindProcess
@@ -500,6 +501,7 @@ namespace Client.UI.Portable.ViewModels
             set
             {
                 _isDownloaded = value;
+                RaisePropertyChanged(() => IsDownloaded);
                 RaisePropertyChanged(() => IsCanAction);
             }
         }

@@ -117,6 +117,7 @@ namespace Client.UI.Portable.ViewModels
                     foreach (Post post in posts)
                     {
                         await SendPostToServer(post, null);
+                        post.Delivered = true;
                     }
                 }
                 catch (Exception)
@@ -182,7 +183,7 @@ namespace Client.UI.Portable.ViewModels
 
                     try
                     {
-                        users = (await _restApiSocialProvider.GetGroupUsers(group.Id)).Where(u => u.Id != _me.Id).ToList();
+                        users = (await _restApiSocialProvider.GetGroupUsers(group.Id)).Where(u => _me == null || u.Id != _me.Id).ToList();
                     }
                     catch (Exception)
                     {
@@ -263,6 +264,8 @@ namespace Client.UI.Portable.ViewModels
 
         private async void Refresh()
         {
+            await _locker.WaitAsync();
+
             try
             {
                 IsRefreshProgress = true;
@@ -297,6 +300,8 @@ namespace Client.UI.Portable.ViewModels
                     }
                     else
                     {
+                        postVm.IsInTheSelfResource = Uri != null && postVm.Uri == Uri;
+                        postVm.SharedTo = GetPostSharedTo(post);
                         InvokeOnMainThread(() => Posts.Insert(0, postVm));
                     }
                 }
@@ -311,6 +316,8 @@ namespace Client.UI.Portable.ViewModels
             finally
             {
                 IsRefreshProgress = false;
+
+                _locker.Release();
             }
         }
 

@@ -242,6 +242,7 @@ namespace Client.UI.Portable.ViewModels
             }
             catch (Exception e)
             {
+                IsLoading = false;
                 HandleError(e, ErrorMessages.AtLoggingOut);
             }
         }

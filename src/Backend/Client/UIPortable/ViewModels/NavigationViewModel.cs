@@ -85,6 +85,11 @@ namespace Client.UI.Portable.ViewModels
 		{
 			if (SelectedTab == tab)
 			{
+				if (hideAfterSelect)
+				{
+					IsVisible = false;
+				}
+
 				return;
 			}
 

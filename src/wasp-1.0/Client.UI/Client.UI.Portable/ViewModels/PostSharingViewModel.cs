@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
@@ -10,6 +11,7 @@ namespace Client.UI.Portable.ViewModels
 	public class PostSharingViewModel : MvxViewModel
 	{
 		private readonly FeedViewModel _feed;
+		private List<ObjectToShareViewModel> _selected = new List<ObjectToShareViewModel>();
 
 		public PostSharingViewModel(FeedViewModel feed)
 		{
@@ -37,13 +39,14 @@ namespace Client.UI.Portable.ViewModels
 
 				case NotifyCollectionChangedAction.Remove:
 				case NotifyCollectionChangedAction.Reset:
-					foreach (var item in e.OldItems.OfType<ObjectToShareViewModel>())
+					foreach (var item in (e.OldItems ?? _selected).OfType<ObjectToShareViewModel>())
 					{
 						AvailableItems.Add(item);
 					}
 					break;
 			}
 
+			_selected = SelectedItems.ToList();
 			_feed.RaiseIsSharedChanged();
 		}
 
