@@ -49,7 +49,8 @@ namespace Client.UI.Portable.Tests
                 h.StartApp();
                 h.Login();
                 var canDelete = false;
-                h.Item("Руководство").DeleteCommand.CanExecuteChanged += (sender, e) => canDelete = ((Cirrious.MvvmCross.ViewModels.MvxCommand)sender).CanExecute();
+                var deleteCommand = h.Item("Руководство").DeleteCommand;
+                deleteCommand.CanExecuteChanged += (sender, e) => canDelete = deleteCommand.CanExecute();
 
                 var item = h.Download("Руководство");
 
