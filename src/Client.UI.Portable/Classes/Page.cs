@@ -40,7 +40,6 @@ namespace Client.UI.Portable.Classes
             MimeType = mimeType;
             if (mimeType != null && MimeTypeHelper.IsKnown(mimeType))
             {
-                MimeType = mimeType;
                 ViewModelType = _contentViewModelTypeResolver.Resolve(mimeType);
             }
             else

@@ -258,9 +258,8 @@ namespace Client.UI.Portable.ViewModels
         {
             try
             {
-                ICacheContext cacheContext;
                 IsBindProcess = true;
-                using (cacheContext = _cacheContextFactory.Create())
+                using (var cacheContext = _cacheContextFactory.Create())
                 {
                     var lease = await _bundleManager.Bind(cacheContext, SubscriptionId, LeaseId, Id);
                     DeviceSn = lease.DeviceSerialNumber; // Нужно для последующего обновления метаданных
