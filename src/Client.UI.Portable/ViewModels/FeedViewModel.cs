@@ -45,7 +45,7 @@ namespace Client.UI.Portable.ViewModels
         private string _newBindingTitle;
         private PostSharingViewModel _newPostSharing;
       
-        private bool _isPostAdding;
+        private bool _isAddPostProcess;
         private EventHandler _newBindingCleared;
         private EventHandler<BindingEventArgs> _bindingNavigated;
         private bool _isRefreshSuccess;
@@ -277,9 +277,7 @@ namespace Client.UI.Portable.ViewModels
                     lastUpdate = Posts.Select(p => p.LastUpdateDate).OrderBy(d => d).LastOrDefault();
                 }
 
-                IEnumerable<Post> posts = null;
-
-                posts = await _restApiSocialProvider.GetPostsFiltered(Uri, null, lastUpdate);
+                IEnumerable<Post> posts = await _restApiSocialProvider.GetPostsFiltered(Uri, null, lastUpdate);
 
                 foreach (Post post in posts)
                 {
@@ -669,10 +667,10 @@ namespace Client.UI.Portable.ViewModels
 
         public bool IsAddPostProcess
         {
-            get { return _isPostAdding; }
+            get { return _isAddPostProcess; }
             set
             {
-                _isPostAdding = value;
+                _isAddPostProcess = value;
 
                 AddPostCommand.RaiseCanExecuteChanged();
                 RaisePropertyChanged(() => IsAddPostProcess);

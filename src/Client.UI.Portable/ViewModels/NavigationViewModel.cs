@@ -149,7 +149,7 @@ namespace Client.UI.Portable.ViewModels
 		public void RemoveTab(TabViewModel tab)
 		{
 			var tabIndex = tab.Index;
-			var tabsSelected = (SelectedTab == tab);
+			var wasSelected = (SelectedTab == tab);
 			var isFirstTab = (tabIndex == 0);
 
 			Tabs.Remove(tab);
@@ -157,7 +157,7 @@ namespace Client.UI.Portable.ViewModels
 			var haveTabs = Tabs.Count > 0;
             if (haveTabs)
             {
-                if (tabsSelected)
+                if (wasSelected)
                 {
 					OpenTab(isFirstTab ? Tabs[0] : Tabs[tabIndex - 1], false);
                 }
