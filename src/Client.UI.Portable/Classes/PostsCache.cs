@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Cirrious.CrossCore;
 using Client.Core.Portable.Classes;
+using Client.Core.Portable.Helpers;
 using Client.Core.Portable.Interfaces;
 using Client.UI.Portable.Interfaces;
 using Portable.Core.Models.Social;
@@ -38,7 +39,7 @@ namespace Client.UI.Portable.Classes
 
 			_fileManager.CreateDirectoryIfNotExists(userDir);
 
-			uri = uri ?? "pelteno://feed";
+			uri = uri ?? UriHelper.FeedUri;
 			int length = Math.Min(uri.Length, 150);
 			uri = uri.Substring(uri.Length - length, length);
 

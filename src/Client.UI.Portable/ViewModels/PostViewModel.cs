@@ -382,7 +382,7 @@ namespace Client.UI.Portable.ViewModels
         private bool CanNavigate()
         {
             return (System.Uri.IsWellFormedUriString(Uri, UriKind.RelativeOrAbsolute) &&
-                    !Uri.Contains(Client.Core.Portable.Helpers.UriHelper.FeedUri));
+                    !Uri.Contains(UriHelper.FeedUri));
         }
 
 
