@@ -84,19 +84,12 @@ namespace Client.UI.Portable.Classes
 
             if (UriHelper.IsRelativeUri(uri, out isRooted, out filename))
             {
-                if (isRooted)
+                var currentPageUri = CurrentPage.Uri;
+                if(BundleUriHelper.IsBundleUri(currentPageUri))
                 {
-                    var currentPageUri = CurrentPage.Uri;
-                    if(BundleUriHelper.IsBundleUri(currentPageUri))
-                    {
-                        var request = BundleUriHelper.ToBundleRequest(currentPageUri);
-                        return Path.Combine(request.BaseUri, filename);
-                    }
-                }
-                else if (BundleUriHelper.IsBundleUri(CurrentPage.Uri))
-                {
-                    var request = BundleUriHelper.ToBundleRequest(CurrentPage.Uri);
-                    return Path.Combine(request.BaseUri, Path.GetDirectoryName(request.Path), filename);
+                    var request = BundleUriHelper.ToBundleRequest(currentPageUri);
+                    var directory = isRooted ? string.Empty : Path.GetDirectoryName(request.Path);
+                    return Path.Combine(request.BaseUri, directory, filename);
                 }
 
                 return Path.Combine(uri, filename);
