@@ -206,9 +206,7 @@ namespace Client.UI.Portable.ViewModels
                 //// Формируем коллекцию.
                 foreach (Post post in postFromServer)
                 {
-                    PostViewModel postVm = _postConverter.ToViewModel(this, post, _me);
-                    postVm.IsInTheSelfResource = Uri != null && postVm.Uri == Uri;
-                    postVm.SharedTo = GetPostSharedTo(post);
+                    PostViewModel postVm = ToPostViewModel(post);
                     InvokeOnMainThread(() => Posts.Add(postVm));
                 }
 
@@ -281,7 +279,7 @@ namespace Client.UI.Portable.ViewModels
 
                 foreach (Post post in posts)
                 {
-                    PostViewModel postVm = _postConverter.ToViewModel(this, post, _me);
+                    PostViewModel postVm = ToPostViewModel(post);
 
                     PostViewModel postToUpdate = Posts.FirstOrDefault(p => p.Id == post.Id);
 
@@ -298,8 +296,6 @@ namespace Client.UI.Portable.ViewModels
                     }
                     else
                     {
-                        postVm.IsInTheSelfResource = Uri != null && postVm.Uri == Uri;
-                        postVm.SharedTo = GetPostSharedTo(post);
                         InvokeOnMainThread(() => Posts.Insert(0, postVm));
                     }
                 }
@@ -317,6 +313,14 @@ namespace Client.UI.Portable.ViewModels
 
                 _locker.Release();
             }
+        }
+
+        private PostViewModel ToPostViewModel(Post post)
+        {
+            PostViewModel postVm = _postConverter.ToViewModel(this, post, _me);
+            postVm.IsInTheSelfResource = Uri != null && postVm.Uri == Uri;
+            postVm.SharedTo = GetPostSharedTo(post);
+            return postVm;
         }
 
         private string GetPostSharedTo(Post post)
@@ -550,9 +554,7 @@ namespace Client.UI.Portable.ViewModels
                     //// В очередь. С дальнейшей попыткой отправки.
                 }
 
-                var postVm = _postConverter.ToViewModel(this, post, _me);
-                postVm.IsInTheSelfResource = Uri != null && postVm.Uri == Uri;
-                postVm.SharedTo = GetPostSharedTo(post);
+                var postVm = ToPostViewModel(post);
 
                 Posts.Insert(0, postVm);
 
